@@ -1,0 +1,37 @@
+namespace MIVENIX
+{
+    public class BadgeKorrigo
+    {
+        public BadgeKorrigo()
+        {
+                
+        }
+
+        /// <summary>
+        /// Returns 0 for any value that does not match the expected serial prefix or that fails hex
+        /// parsing.
+        /// </summary>
+        public static int getBadgeKorrigoIDCapt(string badgelu)
+        {
+            try
+            {
+                string serial = badgelu.Substring(0, 4);
+                if (serial != "02 00 00 05")
+                    return 0;
+
+                string temp = badgelu.Substring(6, 4);
+                return QUAMERA.QUAMERAConvert.HexToDec(temp);
+            }
+            catch { return 0; }
+        }
+
+        /// <summary>
+        /// Indique si le badge est un badge Korrigo (tous les badges sont acceptés)
+        /// </summary>
+        public static bool isBadgeKorrigo(string val)
+        {
+            return true;
+        }
+
+    }
+}
