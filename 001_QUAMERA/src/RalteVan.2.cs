@@ -460,13 +460,5 @@ namespace QUAMERA
     public delegate void IntEventHandler(object sender, IntEventArgs e);
     public delegate void ProgressPourcentDelegate(object sender, ProgressPourcentEventArgs e);
 
-    public enum WinCEVersion
-    {
-        other = 0,
-        WinCE5 = 1,
-        WinCE6 = 2,
-        Win32 = 3,
-    }
-
     public delegate void paperStatutEventHandler(object sender, QUAMERAPaperStatutEventArgs statut);
 }

@@ -11,13 +11,16 @@ namespace QUAMERA
     /// <summary>
     /// Newline and platform helpers.
     /// </summary>
-    public class RalteVanFunctions
+    public class QUAMERAFunctions
     {
         public static string newLine()
         { return "\r\n"; }
 
         public static string AddNewLine(string line)
         { return "\r\n" + line; }
+
+        public static string IfThen(bool condition, string valeurSiVrai, string valeurSiFaux)
+        { return condition ? valeurSiVrai : valeurSiFaux; }
 
         /// <summary>
         /// Desktop Windows reports Win32; Windows CE major versions 5 and 6 are told apart,

@@ -38,6 +38,11 @@ namespace MIVENIX
         public ModeleBadge modelebadge = ModeleBadge.ModeleUnknown;
 
         private bool _noCheckBadgeValidOnTouchPanel = false;
+        public bool noCheckBadgeValidOnTouchPanel
+        {
+            get { return _noCheckBadgeValidOnTouchPanel; }
+            set { _noCheckBadgeValidOnTouchPanel = value; }
+        }
 
         private struct BadgeModeleRange
         {

@@ -10,17 +10,17 @@ namespace MIVENIX
     /// </summary>
     public class BadgeTable
     {
-        private static QUAMERABool _tableIsCrypted = QUAMERABool.NotSet;
+        private static QUAMERABool _tableIsCrypted = QUAMERABool.notDefined;
         public static QUAMERABool tableIsCrypted
         {
             get { return BadgeTable._tableIsCrypted; }
         }
-        private static QUAMERABool _tableIsDecimal = QUAMERABool.NotSet;
+        private static QUAMERABool _tableIsDecimal = QUAMERABool.notDefined;
         public static QUAMERABool tableIsDecimal
         {
             get { return BadgeTable._tableIsDecimal; }
         }
-        private static QUAMERABool _inactifExists = QUAMERABool.NotSet;
+        private static QUAMERABool _inactifExists = QUAMERABool.notDefined;
         public static QUAMERABool inactifExists
         {
             get { return BadgeTable._inactifExists; }
@@ -32,7 +32,7 @@ namespace MIVENIX
         /// </summary>
         public static void setTableIsdecimal(DMISQLInterface dataconnection)
         {
-            if (tableIsDecimal == QUAMERABool.NotSet)
+            if (tableIsDecimal == QUAMERABool.notDefined)
             {
                 try
                 {
@@ -40,7 +40,7 @@ namespace MIVENIX
                 }
                 catch
                 {
-                    _tableIsDecimal = QUAMERABool.True;
+                    _tableIsDecimal = QUAMERABool.booltrue;
                 }
             }
         }
@@ -51,7 +51,7 @@ namespace MIVENIX
         /// </summary>
         public static void setTableIsCrypted(DMISQLInterface dataconnection)
         {
-            if (tableIsCrypted == QUAMERABool.NotSet)
+            if (tableIsCrypted == QUAMERABool.notDefined)
                 _tableIsCrypted = QUAMERABoolConvert.fromBool(dataconnection.SelectInt(QUAMERAFirebird.fieldExistsInTable_sql("BADGE", "NUM_CRP")) > 0);
         }
 
@@ -63,7 +63,7 @@ namespace MIVENIX
         {
             try
             {
-                if (inactifExists == QUAMERABool.NotSet)
+                if (inactifExists == QUAMERABool.notDefined)
                     inactifExists = QUAMERABoolConvert.fromBool(dataconnection.SelectInt(QUAMERAFirebird.fieldExistsInTable_sql("BADGE", "INACTIF")) > 0);
                 Badge b = null;
                 setTableIsdecimal(dataconnection);
@@ -96,7 +96,7 @@ namespace MIVENIX
                 DataTable dt = null;
                 // In crypted mode only the exact read and its zero-stripped form are tried; the
                 // fuzzy fallbacks below apply to the plain table only.
-                if (tableIsCrypted == QUAMERABool.True)
+                if (tableIsCrypted == QUAMERABool.booltrue)
                 {
                     sql += " where (LU_CRP = "
                           + QUAMERAFirebird.quotedStr(CryptageTableBadge.crypt(badgeSans0))
@@ -154,7 +154,7 @@ namespace MIVENIX
                     // INACTIF column, any duplicate means no badge.
                     if (dt.Rows.Count > 1)
                     {
-                        if (inactifExists == QUAMERABool.True)
+                        if (inactifExists == QUAMERABool.booltrue)
                         {
                             DataRow[] rows = dt.Select(" (INACTIF = 0 or INACTIF is null) ");
                             if (rows.Length > 1)
@@ -177,7 +177,7 @@ namespace MIVENIX
                     BadgeType type = BadgeType.BadgeClient;
                     // An inactive badge throws instead of returning null, so the caller can report
                     // Badge_Inactif rather than Badge_Inconnu.
-                    if ((inactifExists == QUAMERABool.True) && QUAMERADataRow.getbool(r, "INACTIF"))
+                    if ((inactifExists == QUAMERABool.booltrue) && QUAMERADataRow.getbool(r, "INACTIF"))
                     {
                         QUAMERAConsole.WriteLine("Badge lu inactif : " + v_badgeLu);
                         throw new AccesException(codeAcces.Badge_Inactif);
@@ -185,7 +185,7 @@ namespace MIVENIX
 
                     // The article code comes from the decrypted NUM_CRP in crypted mode and from
                     // the BADGE column otherwise; it stays 0 when empty.
-                    if (tableIsCrypted == QUAMERABool.True)
+                    if (tableIsCrypted == QUAMERABool.booltrue)
                     {
                         string crp = QUAMERADataRow.getString(r, "NUM_CRP");
                         if (crp != string.Empty)
@@ -221,7 +221,7 @@ namespace MIVENIX
         {
             setTableIsCrypted(dataconnection);
             setTableIsdecimal(dataconnection);
-            if (tableIsCrypted == QUAMERABool.False)
+            if (tableIsCrypted == QUAMERABool.boolfalse)
                 return dataconnection.SelectString("select BADGE_NUM from BADGE where BADGE = " + badgeIndividu.ToString());
             else
             {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using QUAMERA;
-using QUAMERA.Search;
 using FirebirdSql.Data.FirebirdClient;
 
 namespace MIVENIX

@@ -285,7 +285,7 @@ namespace MIVENIX
             { }
             MethodInvoker doModelSave = new MethodInvoker(() =>
             {
-                if (modele != ModeleTouchPanel.ModeleUnknown)
+                if (modele != ModeleTouchPanel.unknown)
                     dataconnection.Exec(
                     "update LECTEUR_TOUCHPANEL set modele =" + QUAMERAFirebird.quotedStr(modele.ToString()) + " where ID = " + readerID.ToString());
             });

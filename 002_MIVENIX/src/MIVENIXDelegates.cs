@@ -3,8 +3,6 @@ namespace MIVENIX
     /// <summary>
     /// Event delegates shared by readers and servers.
     /// </summary>
-    public delegate void CountChangeEventDelegate(object sender, CountChangeEventArgs e);
-
     public delegate void EventBadge(object sender, BadgeEventArgs e);
 
     public delegate void EventCodeAcces(object sender, CheckAccesEventArgs e);

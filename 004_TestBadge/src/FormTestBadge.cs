@@ -87,7 +87,7 @@ namespace TestBadge
         private void buttonDecrypter_Click(object sender, EventArgs e)
         {
             addtoList();
-            textBoxBadge1.Text = MIVENIX.Badge.Decrypte(textBoxBadge1.Text);
+            textBoxBadge1.Text = MIVENIX.Cryptage.Decrypte(textBoxBadge1.Text);
         }
 
         private void button3_Click(object sender, EventArgs e)

@@ -1,0 +1,34 @@
+#!/bin/bash
+# Crée la base Firebird donnée (fichier sur ce serveur) si elle manque, avec les tables de
+# schema.sql ; démarre Firebird avant s'il ne tourne pas et crée l'utilisateur client.
+# Usage : creer_base.sh /var/lib/firebird/3.0/data/testbadge.fdb [--neuve]
+set -e
+base="$1"
+ici=$(cd "$(dirname "$0")" && pwd)
+
+if ! (exec 3<>/dev/tcp/127.0.0.1/3050) 2>/dev/null; then
+    # Le serveur arrêté, la base de sécurité s'ouvre en direct (embarqué) pour créer l'utilisateur.
+    mkdir -p /run/firebird3.0
+    chown firebird:firebird /run/firebird3.0
+    su -s /bin/sh firebird -c "cd /tmp && isql-fb -q -user SYSDBA security.db" >/dev/null <<SQL
+create or alter user client password 'client';
+grant create database to user client;
+commit;
+SQL
+    su -s /bin/sh firebird -c "/usr/sbin/fbguard -daemon -forever"
+    for i in $(seq 1 50); do
+        (exec 3<>/dev/tcp/127.0.0.1/3050) 2>/dev/null && break
+        sleep 0.2
+    done
+fi
+
+if [ "$2" = "--neuve" ] && [ -f "$base" ]; then
+    echo "drop database;" | isql-fb -q -user client -password client "localhost:$base"
+fi
+if [ ! -f "$base" ]; then
+    isql-fb -q -user client -password client <<SQL
+create database 'localhost:$base' page_size 8192 default character set UTF8;
+input '$ici/schema.sql';
+commit;
+SQL
+fi
