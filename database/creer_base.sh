@@ -22,6 +22,11 @@ SQL
     done
 fi
 
+dossier=$(dirname "$base")
+if [ ! -d "$dossier" ]; then
+    mkdir -p "$dossier"
+    chown firebird:firebird "$dossier"
+fi
 if [ "$2" = "--neuve" ] && [ -f "$base" ]; then
     echo "drop database;" | isql-fb -q -user client -password client "localhost:$base"
 fi
