@@ -1,6 +1,6 @@
 #!/bin/bash
 # Crée la base Firebird donnée (fichier sur ce serveur) si elle manque, avec les tables de
-# schema.sql ; démarre Firebird avant s'il ne tourne pas et crée l'utilisateur client.
+# schema.sql, et photos.gdb à côté avec la table PHOTO ; démarre Firebird avant s'il ne tourne pas et crée l'utilisateur client.
 # Usage : creer_base.sh /var/lib/firebird/3.0/data/testbadge.fdb [--neuve]
 set -e
 base="$1"
@@ -27,13 +27,19 @@ if [ ! -d "$dossier" ]; then
     mkdir -p "$dossier"
     chown firebird:firebird "$dossier"
 fi
-if [ "$2" = "--neuve" ] && [ -f "$base" ]; then
-    echo "drop database;" | isql-fb -q -user client -password client "localhost:$base"
-fi
-if [ ! -f "$base" ]; then
-    isql-fb -q -user client -password client <<SQL
-create database 'localhost:$base' page_size 8192 default character set UTF8;
-input '$ici/schema.sql';
+# creer FICHIER SCHEMA : la base, neuve avec --neuve, puis ses tables si elle vient d'être créée.
+creer() {
+    if [ "$neuve" = "--neuve" ] && [ -f "$1" ]; then
+        echo "drop database;" | isql-fb -q -user client -password client "localhost:$1"
+    fi
+    if [ ! -f "$1" ]; then
+        isql-fb -q -user client -password client <<SQL
+create database 'localhost:$1' page_size 8192 default character set UTF8;
+input '$2';
 commit;
 SQL
-fi
+    fi
+}
+neuve="$2"
+creer "$base" "$ici/schema.sql"
+creer "$dossier/photos.gdb" "$ici/photos.sql"
