@@ -61,8 +61,9 @@ create table ACCES (
     PRESTATION integer,
     VALEUR integer,
     REGROUPEMENT integer,
-    LUNDI integer, MARDI integer, MERCREDI integer, JEUDI integer, VENDREDI integer, SAMEDI integer, DIMANCHE integer,
-    FERIE integer);
+    LUNDI integer default 0, MARDI integer default 0, MERCREDI integer default 0, JEUDI integer default 0,
+    VENDREDI integer default 0, SAMEDI integer default 0, DIMANCHE integer default 0,
+    FERIE integer default 0);
 
 create table HEURE_ACCES (ID integer not null primary key, ACCES integer, HEURE_DEBUT timestamp, HEURE_FIN timestamp);
 

@@ -599,7 +599,7 @@ namespace MIVENIX
                     r[i, 0] = (int)dt.Rows[i][0];
                 else
                     r[i, 0] = 0;
-                r[i, 1] = (int)dt.Rows[i][1];
+                r[i, 1] = Convert.ToInt32(dt.Rows[i][1]);
             }
             return r;
         }

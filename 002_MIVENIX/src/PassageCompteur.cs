@@ -316,9 +316,9 @@ namespace MIVENIX
             {
                 // For example, rows (8, NULL) and (5, 1) give resaRestantes = 8 and resaUsed = 5.
                 if (count[1] == DBNull.Value)
-                    res.resaRestantes += (int)count[0];
+                    res.resaRestantes += Convert.ToInt32(count[0]);
                 else
-                    res.resaUsed += (int)count[0];
+                    res.resaUsed += Convert.ToInt32(count[0]);
             }
             return res;
         }
