@@ -135,7 +135,8 @@ namespace Tests
             Assert.Equal(801, numSite.codesite);
             Assert.Equal(17838, numSite.badgeNum);
 
-            Exec("delete from MODELEBADGE_FOR_BADGES", "insert into MODELEBADGE_FOR_BADGES values (17000, 17999, 14)", "update PARAM_BADGES set MODELE_BADGE = 5");
+            ParametresParDefaut();
+            Exec("insert into MODELEBADGE_FOR_BADGES values (17000, 17999, 14)");
             Badge.badgeParams = new BadgeParams();
             Badge.badgeParams.loadFromBase(connexion);
             Assert.True(Badge.badgeParams.haveBadgeSytel);

@@ -9,9 +9,8 @@ namespace MIVENIX
 	public class CheckAccesInfos : QUAMERA.SerializableQUAMERA
 	{
 		/// <summary>
-		/// Starts at the current class version; Serialize always writes _versionClassCheckAcces as
-		/// the header but uses this field to decide which trailing fields follow, so a lowered
-		/// value yields a stream whose header claims fields it lacks.
+		/// Starts at the current class version; Serialize writes it as the header and uses it to
+		/// decide which trailing fields follow, so a lowered value yields the older format.
 		/// </summary>
 		private int _versionSerialisation = _versionClassCheckAcces;
 
@@ -137,7 +136,7 @@ namespace MIVENIX
 			int oui = 1;
 			int non = 0;
 			BinaryWriter sw = new BinaryWriter(stream);
-			sw.Write(_versionClassCheckAcces); //version serialisation
+			sw.Write(_versionSerialisation); //version serialisation
 			sw.Write((int)_codeRetour);
 			sw.Write(_displaySolde);
 			// The balance travels as a double, so decimal precision beyond double is lost on the
