@@ -145,10 +145,10 @@ namespace QUAMERA
         {
             if ( logErreur == null) logErreur = new List<string>();
 
-            // Subdirectories are deleted first, then the files at the top level. The top folder
-            // itself stays in place. Each failure is logged, and the remaining entries are still
-            // processed.
-            List<string> dirs = getAllSubDirs(dir);
+            // Top-level subdirectories are deleted first, each with its content, then the files at
+            // the top level. The top folder itself stays in place. Each failure is logged, and the
+            // remaining entries are still processed.
+            string[] dirs = Directory.GetDirectories(dir);
             foreach (string dirDel in dirs)
             {
                 try
