@@ -22,14 +22,6 @@ namespace Tests
             public Connecte(DataConnectionMIVENIX connexion) : base(connexion) { }
         }
 
-        static string aujourdhui = QUAMERAFirebird.ToSQLJour(DateTime.Today);
-
-        static void Passage(int id, Service service, int repas, int lecteur, int refus = 0, int forced = 0, int typePassage = 0, string dateRepasResa = "null", int prestation = 0)
-        {
-            Exec("insert into PASSAGE (ID, JOUR, SERVICE, IDREPAS, PRESTATION, LECTEUR, REFUS, FORCED, TYPE_PASSAGE, DATE_REPAS_RESA) values (" +
-                id + ", " + aujourdhui + ", " + (int)service + ", " + repas + ", " + prestation + ", " + lecteur + ", " + refus + ", " + forced + ", " + typePassage + ", " + dateRepasResa + ")");
-        }
-
         public BaseDonneesTests()
         {
             Exec("delete from PASSAGE", "delete from REPAS", "delete from PRESTATION", "delete from ACCES", "delete from HEURE_ACCES",

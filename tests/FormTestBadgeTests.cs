@@ -16,6 +16,7 @@ namespace Tests
     public class FormTestBadgeTests
     {
         static readonly string badgeSite1 = Badge.AddModuloQUAMERA("00001012345");
+        static readonly string badgeSite1MauvaisModulo = badgeSite1.Substring(0, 11) + ((badgeSite1[11] - '0' + 1) % 10).ToString();
 
         public FormTestBadgeTests()
         {
@@ -27,6 +28,17 @@ namespace Tests
             Saisir(f, "textBoxBadge1", badgeLu);
             Cliquer(f, bouton);
             return Texte(f, "textBoxbadge2");
+        }
+
+        /// <summary>
+        /// Saisit les sites puis quitte le champ, comme avec Tab.
+        /// </summary>
+        static void SaisirSites(FormTestBadge f, string texte)
+        {
+            TextBox sites = Controle<TextBox>(f, "textBoxSites");
+            sites.Focus();
+            sites.Text = texte;
+            Controle<TextBox>(f, "textBoxBadge1").Focus();
         }
 
         static void Cocher(FormTestBadge f, string nom)
@@ -108,8 +120,7 @@ namespace Tests
             AvecFenetre(f =>
             {
                 Assert.Equal("Num : 12345 - Site : 1 - Type : BadgeClient - FB_PassageClient", Verifier(f, "buttonCheckBadge", badgeSite1));
-                string mauvaisModulo = badgeSite1.Substring(0, 11) + ((badgeSite1[11] - '0' + 1) % 10).ToString();
-                Assert.Equal("Badge_Invalide Modulo incorrect", Verifier(f, "buttonCheckBadge", mauvaisModulo));
+                Assert.Equal("Badge_Invalide Modulo incorrect", Verifier(f, "buttonCheckBadge", badgeSite1MauvaisModulo));
                 Assert.StartsWith("Badge_Invalide", Verifier(f, "buttonCheckBadge", Badge.AddModuloQUAMERA("00003012345")));
             });
         }
@@ -159,16 +170,12 @@ namespace Tests
             AvecFenetre(f =>
             {
                 Cocher(f, "checkBox_controler_modulo");
-                string mauvaisModulo = badgeSite1.Substring(0, 11) + ((badgeSite1[11] - '0' + 1) % 10).ToString();
-                Assert.Equal("Badge_Invalide Modulo incorrect", Verifier(f, "buttonCheckBadge", mauvaisModulo));
+                Assert.Equal("Badge_Invalide Modulo incorrect", Verifier(f, "buttonCheckBadge", badgeSite1MauvaisModulo));
 
                 Controle<ComboBox>(f, "comboBoxModeleBadge").SelectedIndex = (int)ModeleBadge.ModeleCRIC;
                 Assert.Equal("Num : 703710 - Site : 0 - Type : BadgeClient - FB_PassageClient", Verifier(f, "buttonCheckbadgeModele", "126ABCDE"));
 
-                TextBox sites = Controle<TextBox>(f, "textBoxSites");
-                sites.Focus();
-                sites.Text = "12 - x";
-                Controle<TextBox>(f, "textBoxBadge1").Focus();
+                SaisirSites(f, "12 - x");
                 Assert.Equal(new[] { 12, 0 }, Badge.badgeParams.sitesID);
                 Assert.StartsWith("Badge_Invalide", Verifier(f, "buttonCheckBadge", badgeSite1));
                 Assert.StartsWith("Num : 12345 - Site : 12", Verifier(f, "buttonCheckBadge", Badge.AddModuloQUAMERA("00012012345")));
@@ -182,10 +189,7 @@ namespace Tests
             {
                 Cocher(f, "checkBox_ProxCrypted_only");
                 Controle<ComboBox>(f, "comboBoxModeleBadge").SelectedIndex = (int)ModeleBadge.ModeleSYTEL;
-                TextBox sites = Controle<TextBox>(f, "textBoxSites");
-                sites.Focus();
-                sites.Text = "4 - 5";
-                Controle<TextBox>(f, "textBoxBadge1").Focus();
+                SaisirSites(f, "4 - 5");
                 Cliquer(f, "buttonMAJBase");
             });
             DataRow ligne = connexion.Select("select * from PARAM_BADGES").Rows[0];
