@@ -28,19 +28,19 @@ namespace Tests
         public void L8_Masques_de_ticket_depuis_printer_ini()
         {
             File.WriteAllText(printerIni, "[Printer]\r\nBaud=19200\r\nPrintDriver=3\r\nLine1=Cantine\r\nLine2=Merci\r\nPrintMask=2\r\n" +
-                "[MASK02]\r\nL0={Init}(C){DH}<L1>[2]\r\nL2=<L2>{TC}\r\nR0={None}Recu[1]{PC}\r\n");
+                "[MASK02]\r\nL0={Init}(C){DH}<L1>[2]\r\nL2={DWH}<L2>{TC}\r\nR0={None}Recu[1]{PC}\r\n");
             try
             {
                 PosLigneODP200_Driver odp = new PosLigneODP200_Driver();
                 odp.loadFromIniFile();
                 Assert.Equal("TM-T80", odp.name);
                 Assert.Equal(19200, odp.serialBaudRate);
-                Assert.Equal(new[] { "\u001b@\u001b!\u0010Cantine\r\n\r\n", "Merci\u001bi" }, odp.mask);
+                Assert.Equal(new[] { "\u001b@\u001b!\u0010Cantine\r\n\r\n", "\u001b!0Merci\u001bi" }, odp.mask);
                 Assert.Equal(new[] { "\u001b!\u0002Recu\r\n\u001bm" }, odp.maskRecu);
 
                 CustomTG_Driver tg = new CustomTG_Driver();
                 tg.loadFromIniFile();
-                Assert.Equal("Merci\u001c\u00c04", tg.mask[1]);
+                Assert.Equal("\u001b!0Merci\u001c\u00c04", tg.mask[1]);
 
                 File.WriteAllText(printerIni, "[Printer]\r\nPrintDriver=Autre\r\nPrintMask=12\r\n");
                 Exception sansMasque = Assert.Throws<Exception>(() => new PosLigneODP200_Driver().loadFromIniFile());
@@ -70,6 +70,7 @@ namespace Tests
             Assert.Empty(erreurs);
             Assert.False(File.Exists(Path.Combine(cible, "ancien.txt")));
             Assert.Equal("2", File.ReadAllText(Path.Combine(cible, "a", "b", "deux.txt")));
+            Assert.Equal(3, QUAMERAFileFunctions.synchFiles(source, Path.Combine(cible, "neuf"), true, erreurs));
 
             QUAMERAFileFunctions.move(Path.Combine(cible, "racine.txt"), Path.Combine(cible, "c", "deplace.txt"));
             Assert.False(File.Exists(Path.Combine(cible, "racine.txt")));
@@ -83,6 +84,8 @@ namespace Tests
             Assert.Equal(new[] { "1", "Martin" }, lignes[0]);
             Assert.Equal(new[] { "2", "Durand" }, lignes[1]);
             Assert.Equal(new[] { "3;Zoé" }, lignes[2]);
+            File.WriteAllText(csv, "1;Martin\r\n\r\nseul\r\n2;Durand\r\n");
+            Assert.Equal(new[] { "2", "Durand" }, QUAMERAFileFunctions.loadFromCSV(csv)[3]);
 
             string texte = Path.Combine(cible, "t", "lignes.txt");
             QUAMERAFileFunctions.saveToFile(new List<string> { "un", "deux" }, texte);
@@ -122,7 +125,8 @@ namespace Tests
             string heures = DateTime.Now.AddMinutes(-1).ToString("HH:mm") + ";" + minuteSuivante.ToString("HH:mm");
             int appels = 0;
             ManualResetEvent fait = new ManualResetEvent(false);
-            TimerDoActionOfDay minuterie = new TimerDoActionOfDay(heures, 100, (s, e) => { Interlocked.Increment(ref appels); fait.Set(); });
+            TimerDoActionOfDay minuterie = new TimerDoActionOfDay(DateTime.Now.AddMinutes(-1).ToString("HH:mm"), 100, (s, e) => { Interlocked.Increment(ref appels); fait.Set(); });
+            minuterie.setActionTimes(heures);
             Assert.Equal(heures.Replace(';', ','), minuterie.getActionTimesStr());
             Assert.True(fait.WaitOne(65000));
             Assert.True(DateTime.Now >= new DateTime(minuteSuivante.Year, minuteSuivante.Month, minuteSuivante.Day, minuteSuivante.Hour, minuteSuivante.Minute, 0));

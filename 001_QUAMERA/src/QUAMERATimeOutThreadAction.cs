@@ -46,6 +46,8 @@ namespace QUAMERA
         {
             // define what we will call to do work.
             timeout_ms = v_timeout_ms;
+            timeOutReached = false;
+            erreur = null;
             // set up and start our thread.
             controlThread = new Thread(new ThreadStart(controlMethod));
             controlThread.Start();
@@ -122,6 +124,7 @@ namespace QUAMERA
         /// </summary>
         protected void stopActionThread()
         {
+            if (actionThread == null) { return; }
             if (arretDemander != null)
             { arretDemander.Set();
                 //s'il ne s'est pas arrete tout seul, on le stop

@@ -98,7 +98,7 @@ namespace QUAMERA
 
             // With a null list, errors are still collected but the caller never sees them.
             if (logErreur == null) logErreur = new List<string>();
-            if(deleteExisting)
+            if(deleteExisting && Directory.Exists(DirTo))
                 deleteFilesAndDirs(DirTo, logErreur);
 
             // Lists every file under dirFrom, recursively, and mirrors each one under DirTo with
@@ -194,9 +194,10 @@ namespace QUAMERA
                     // that holds the separator is still split apart.
                     line = QUAMERAString.RemoveGuillemets(line); //enleve guillemets initial
                     comm = line.Split(sep);
-                    // Falls back to comma when a line has no semicolon. The fallback persists, so
-                    // every later line is also split on commas, even if it contains semicolons.
-                    if (comm.Length < 2)
+                    // Falls back to comma when a line has no semicolon but a comma. The fallback
+                    // persists, so every later line is also split on commas, even if it contains
+                    // semicolons.
+                    if (comm.Length < 2 && line.IndexOf(',') >= 0)
                     {
                         sep = ',';
                         comm = line.Split(sep);
@@ -231,7 +232,7 @@ namespace QUAMERA
             }
             finally
             {
-                sw.Close();
+                if (sw != null) sw.Close();
             }
 
         }
@@ -283,7 +284,7 @@ namespace QUAMERA
             }
             finally
             {
-                sw.Close();
+                if (sw != null) sw.Close();
             }
         }
 
@@ -329,7 +330,7 @@ namespace QUAMERA
             }
             finally
             {
-                sw.Close();
+                if (sw != null) sw.Close();
             }
         }
     }

@@ -47,7 +47,7 @@ namespace QUAMERA
 
         /// <summary>
         /// Moves every time onto today's date; times already past are marked done so they do not
-        /// fire at startup or on the day change.
+        /// fire at startup or when the list is set again.
         /// </summary>
         private void setActionTimesOftoday()
         {
@@ -77,9 +77,10 @@ namespace QUAMERA
         private void checkTime(object state)
         {
             bool execute;
-            // At midnight the times are moved to the new day and their done flags reset.
+            // At midnight the times are moved to the new day and their done flags reset, so the
+            // times passed since midnight still fire.
             if (DateTime.Today.Date != this.currentDay)
-            { currentDay = DateTime.Today.Date; setActionTimesOftoday(); }
+            { currentDay = DateTime.Today.Date; setActionTimesOftoday(); Array.Clear(_dones, 0, _dones.Length); }
             execute=false;
             for (int ix = 0; ix < _actionTimes.Length; ix++)
             {
@@ -105,6 +106,8 @@ namespace QUAMERA
                 { _actionTimes[ix] = DateTime.ParseExact(astr[ix], "HH:mm", System.Globalization.CultureInfo.CurrentCulture); }
             }
             catch { _actionTimes = new DateTime[0]; }
+            _dones = new bool[_actionTimes.Length];
+            setActionTimesOftoday();
         }
 
         /// <summary>

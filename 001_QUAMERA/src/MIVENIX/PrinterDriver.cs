@@ -159,7 +159,7 @@ namespace MIVENIX
             police_normal = new String(new char[] { (char)(27), '!', (char)(2) });
             DoubleHeigth_DH = new String(new char[] { (char)(27), '!', (char)(16) });
             DoubleWidth_DW = new String(new char[] { (char)(27), '!', (char)(32) });
-            DoubleHeigthWidth_DWH = new String(new char[] { (char)(0x1B) } );
+            DoubleHeigthWidth_DWH = new String(new char[] { (char)(27), '!', (char)(48) });
             FullCut = new String(new char[] { (char)(27), 'i' });
             PartialCut = new String(new char[] { (char)(27), 'm' });
             NewLine = new String(new char[] { '\r', '\n' });
@@ -178,7 +178,7 @@ namespace MIVENIX
             police_normal = new String(new char[] { (char)(27), '!', (char)(2) });
             DoubleHeigth_DH = new String(new char[] { (char)(27), '!', (char)(16) });
             DoubleWidth_DW = new String(new char[] { (char)(27), '!', (char)(32) });
-            DoubleHeigthWidth_DWH = new String(new char[] { (char)(0x1B) });
+            DoubleHeigthWidth_DWH = new String(new char[] { (char)(27), '!', (char)(48) });
             FullCut = new String(new char[] { (char)(28), (char)(192), '4' });
             PartialCut = new String(new char[] { (char)(28), (char)(192), '4' });
             NewLine = new String(new char[] { '\r', '\n' });
