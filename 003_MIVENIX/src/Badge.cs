@@ -240,6 +240,7 @@ namespace MIVENIX
                 if (isNum)
                    {
                     _Type = BadgeType.BadgeClient;
+                    _Fonction = BadgeFonction.FB_PassageClient;
                     _site = 0;
                     // The numeric path skips the site check and type ranges, so the whole string
                     // must parse as an Int32 or the badge is refused.
