@@ -71,6 +71,7 @@ namespace Tests
             Assert.Equal("000010123450", copie.getBadgeNumFormatQUAMERA());
 
             Assert.Equal(0, BadgeKorrigo.getBadgeKorrigoIDCapt("01 00 00 05 12 34"));
+            Assert.Equal(0x1234, BadgeKorrigo.getBadgeKorrigoIDCapt("02 00 00 05 12 34"));
             Assert.True(BadgeKorrigo.isBadgeKorrigo("01"));
         }
 
@@ -126,6 +127,10 @@ namespace Tests
             Assert.Equal(841627186, new Badge("322A3632 15B0", ModeleBadge.ModeleSTID_LorraineMultipass).num);
             Assert.Equal(codeAcces.Badge_Invalide, Refus(() => new Badge("zz", ModeleBadge.ModeleSTID_LorraineMultipass), out info));
             Assert.Equal(4321, new Badge("4321", true, ModeleBadge.ModeleCRIC).num);
+
+            Badge.badgeParams.sitesID = new int[0];
+            Badge.badgeParams.codeBarreCrypted_only = true;
+            Attendu(new Badge("913894579754", ModeleBadge.ModeleCodeBarreQUAMERA), 414731, 7, BadgeType.BadgeClient, BadgeFonction.FB_PassageClient);
         }
 
         [Fact]

@@ -92,6 +92,12 @@ namespace Tests
             c.Exec("insert into REPAS (ID) values (2)");
             c.Commit();
             Assert.Equal(2, c.SelectInt("select ID from REPAS"));
+
+            c.StartTransaction();
+            c.Exec("insert into REPAS (ID) values (3)");
+            c.Disconnect();
+            Assert.ThrowsAny<Exception>(() => c.StartTransaction());
+            Assert.Equal(1, c.SelectInt("select count(*) from REPAS"));
         }
 
         [Fact]

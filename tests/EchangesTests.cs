@@ -19,6 +19,7 @@ namespace Tests
         {
             MemoryStream flux = new MemoryStream(SerializableQUAMERAToByte.toByte(envoi));
             recu.Deserialize(flux);
+            Assert.Equal(flux.Length, flux.Position);
             return recu;
         }
 
@@ -179,9 +180,14 @@ namespace Tests
             int avancement = 0;
             recue.Deserialize(recepteur.GetStream(), (nombre, index, message) => { avancement = index + 1; return true; }, true);
             envoi.Join();
+            envoi = new Thread(() => { try { Liste().Serialize(emetteur.GetStream(), true, 500); } catch (Exception ex) { erreurEnvoi = ex; } });
+            envoi.Start();
+            bool sansACKTermine = envoi.Join(5000);
             emetteur.Close();
             recepteur.Close();
-            Assert.Null(erreurEnvoi);
+            Assert.True(sansACKTermine);
+            Assert.NotNull(erreurEnvoi);
+            erreurEnvoi = null;
             Assert.Equal(3, recue.count);
             Assert.Equal(3, avancement);
             Assert.Equal(42, recue.lastListIndividuMAJ_Ticks);
@@ -200,7 +206,9 @@ namespace Tests
             File.AppendAllText(fichier, "ligne illisible\r\n");
             ListIndividuInfo chargee = new ListIndividuInfo();
             chargee.loadFromTextFile(fichier);
+            recue.loadFromTextFile(fichier);
             File.Delete(fichier);
+            Assert.Null(recue.findIndividuBybadgeLu("0A1002"));
             Assert.Equal(3, chargee.count);
             Assert.Equal("Bon appétit", chargee.getIndividu(2).message);
             Assert.True(chargee.getIndividu(2).IsEleve);

@@ -41,6 +41,7 @@ namespace Tests
                         ecriture.WriteLine("250 ok");
                     }
                     else if (commande.StartsWith("QUIT")) { ecriture.WriteLine("221 fin"); break; }
+                    else if (commande.StartsWith("STARTTLS")) { donnees.Add(commande); break; }
                     else ecriture.WriteLine("250 ok");
                 }
                 return donnees;
@@ -76,6 +77,14 @@ namespace Tests
                 recu = RecevoirUnMail(serveur);
                 Assert.Contains("Passages : 13", recu);
                 Assert.Contains(recu, l => l.StartsWith("To: gestion@localhost"));
+
+                Exec("update PARAM_MAIL set SSLTYPE = 2");
+                mail.LoadConfig(connexion);
+                reception = new Thread(() => recu = RecevoirUnMail(serveur));
+                reception.Start();
+                mail.send("gestion@localhost", "Chiffré", "Passages : 14", false);
+                reception.Join();
+                Assert.Contains("STARTTLS", recu);
             }
             finally { serveur.Stop(); }
         }

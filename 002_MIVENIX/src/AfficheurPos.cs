@@ -80,32 +80,36 @@ namespace MIVENIX
             line1 = QUAMERA.QUAMERAString.SubString(line1, 0, _ncar);
             line2 = QUAMERA.QUAMERAString.SubString(line2, 0, _ncar);
 
-            open();
-            clear();
-            //0x1F (charset 7 bits maxi)
-            //0x46 affichage deffilant (on peut pas imposer la largeur du texte, l'autre ligne est effacée si trop longue, retour à la ligne si trop longue)
-            //0x47 affichage décallé
+            // The timer thread and the caller may send at once: one frame at a time.
+            lock (_com)
+            {
+                open();
+                clear();
+                //0x1F (charset 7 bits maxi)
+                //0x46 affichage deffilant (on peut pas imposer la largeur du texte, l'autre ligne est effacée si trop longue, retour à la ligne si trop longue)
+                //0x47 affichage décallé
 
-            // A = char(27), F = char(70)
-            byte[] lineToSend = new byte[_carPerLine * _nLines + 3];
+                // A = char(27), F = char(70)
+                byte[] lineToSend = new byte[_carPerLine * _nLines + 3];
 
-            // formatage addresse + adaptation à l'alphabet de l'afficheur
-            string l1Format = formatLine(line1);
-            string l2Format = formatLine(line2);
-            // Array.Copy needs at least 40 bytes. formatLine pads each line to 20 characters, so
-            // the two lines together fill the 40 text bytes of the frame.
-            byte[] tmpBuffer = QUAMERA.QUAMERAConvert.stringToBytes(l1Format + l2Format);
-            // Frame layout, 43 bytes: [0]=27, [1]='F', [2..41]=line 1 then line 2, [42]=13.
-            Array.Copy(tmpBuffer, 0, lineToSend, 2, _carPerLine * _nLines);
+                // formatage addresse + adaptation à l'alphabet de l'afficheur
+                string l1Format = formatLine(line1);
+                string l2Format = formatLine(line2);
+                // Array.Copy needs at least 40 bytes. formatLine pads each line to 20 characters,
+                // so the two lines together fill the 40 text bytes of the frame.
+                byte[] tmpBuffer = QUAMERA.QUAMERAConvert.stringToBytes(l1Format + l2Format);
+                // Frame layout, 43 bytes: [0]=27, [1]='F', [2..41]=line 1 then line 2, [42]=13.
+                Array.Copy(tmpBuffer, 0, lineToSend, 2, _carPerLine * _nLines);
 
-            lineToSend[0] = 27; //checksum pas d'application alors on déclare 27 fixe
-            lineToSend[1] = (byte)'F';
-            lineToSend[_carPerLine * _nLines + 2] = 13;
+                lineToSend[0] = 27; //checksum pas d'application alors on déclare 27 fixe
+                lineToSend[1] = (byte)'F';
+                lineToSend[_carPerLine * _nLines + 2] = 13;
 
-            _com.Write(lineToSend, 0, lineToSend.Length);
+                _com.Write(lineToSend, 0, lineToSend.Length);
 
-            if (_closeComAfterSend)
-                close();
+                if (_closeComAfterSend)
+                    close();
+            }
         }
         /// <summary>
         /// Characters other than letters, digits and , . - ' become spaces, after accents are
@@ -155,9 +159,12 @@ namespace MIVENIX
 
         public void clear()
         {
-            open();
-            byte[] buff = new byte[1] { effaceCar };//efface l'écran
-            _com.Write(buff, 0, buff.Length);
+            lock (_com)
+            {
+                open();
+                byte[] buff = new byte[1] { effaceCar };//efface l'écran
+                _com.Write(buff, 0, buff.Length);
+            }
         }
 
 

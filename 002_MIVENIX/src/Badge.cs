@@ -92,7 +92,7 @@ namespace MIVENIX
                     }
 
                     bool haveParams = badgeParams != null;
-                    bool decrypted = false;
+                    bool decrypted = _IsCrypted;
                     // A plain value whose site is not accepted is retried decrypted. If that also
                     // fails, the read is rejected.
                     if (!ValidSiteID(badgeLu))
@@ -172,10 +172,13 @@ namespace MIVENIX
                     break;
                 case ModeleBadge.ModeleCodeBarreQUAMERA:
                 case ModeleBadge.ModeleCodeBarreQUAMERA12:
-                    // With no site list, the value is decrypted up front. The inner check then
-                    // sees the decrypted form and does not decrypt again.
+                    // With no site list, the value is decrypted up front and marked crypted. The
+                    // inner check then sees the decrypted form and does not decrypt again.
                     if (badgeParams == null || badgeParams.sitesID == null || badgeParams.sitesID.Length == 0)
+                    {
+                        _IsCrypted = true;
                         checkbadge(Cryptage.Decrypte(v_badgeLu), false);
+                    }
                     else
                         checkbadge(v_badgeLu, false);
                     break;

@@ -15,11 +15,12 @@ namespace MIVENIX
         {
             try
             {
-                string serial = badgelu.Substring(0, 4);
+                string serial = badgelu.Substring(0, 11);
                 if (serial != "02 00 00 05")
                     return 0;
 
-                string temp = badgelu.Substring(6, 4);
+                // The two bytes after the prefix, e.g. "02 00 00 05 12 34" gives 0x1234.
+                string temp = badgelu.Substring(12, 5).Replace(" ", "");
                 return QUAMERA.QUAMERAConvert.HexToDec(temp);
             }
             catch { return 0; }

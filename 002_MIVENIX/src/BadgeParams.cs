@@ -113,9 +113,9 @@ namespace MIVENIX
 
             try
             {
-                // Entries are appended without clearing the list. Repeated loads add copies, and
-                // the first matching range found wins.
+                // The list is rebuilt on each load; the first matching range found wins.
                 DataTable dt = dataconnection.Select("select * from MODELEBADGE_FOR_BADGES");
+                badgeModeleRangeList.Clear();
                 foreach (DataRow dr in dt.Rows)
                 {
                     BadgeModeleRange modeleRange = new BadgeModeleRange();

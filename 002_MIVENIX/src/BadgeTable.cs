@@ -150,8 +150,9 @@ namespace MIVENIX
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     DataRow r;
-                    // With several matches, only rows with INACTIF 0 or null count; without an
-                    // INACTIF column, any duplicate means no badge.
+                    // With several matches, only rows with INACTIF 0 or null count, and when all
+                    // are inactive the first one is reported as inactive; without an INACTIF
+                    // column, any duplicate means no badge.
                     if (dt.Rows.Count > 1)
                     {
                         if (inactifExists == QUAMERABool.booltrue)
@@ -162,7 +163,7 @@ namespace MIVENIX
                                 QUAMERAConsole.WriteLine("Info : Plusieurs badges ds table BADGES - Badge lu " + v_badgeLu + " - sql : " + sql);
                                 return null;
                             }
-                            else r = rows[0];
+                            else r = rows.Length == 1 ? rows[0] : dt.Rows[0];
                         }
                         else
                         {

@@ -152,9 +152,11 @@ namespace MIVENIX
         {
             checkCount();
             // Re-armed after the check, so a slow query delays the next tick instead of stacking;
-            // stop sets _timer to null to end the loop.
-            if (_timer != null)
-                _timer.Change(1000, Timeout.Infinite);
+            // stop sets _timer to null to end the loop, and may dispose it meanwhile.
+            Timer timer = _timer;
+            if (timer != null)
+                try { timer.Change(1000, Timeout.Infinite); }
+                catch (ObjectDisposedException) { }
         }
         #endregion Utilities
         #region Logging

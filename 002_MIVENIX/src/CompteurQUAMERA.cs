@@ -200,21 +200,19 @@ namespace MIVENIX
         /// <returns>true si un nouveau passage a été enregistré</returns>
         public static bool newPassageAdded(DataConnectionMIVENIX vdataconnection)
         {
-            // The id comparison is outside the lock, so two callers can both see the same id as
-            // new.
             long lastPassageID = DataMIVENIXLoader.lastPassageAdded(vdataconnection);
             // Shared by all counters, so only one caller per new passage gets true; the others get
-            // false for the same passage.
-            if (lastPassageID > _lastPassageID)
+            // false for the same passage. The comparison is inside the lock for that.
+            lock (lock_lastPassageID)
             {
-                lock (lock_lastPassageID)
+                if (lastPassageID > _lastPassageID)
                 {
                     _lastPassageID = lastPassageID;
+                    return true;
                 }
-                return true;
+                else
+                    return false;
             }
-            else
-                return false;
         }
 
         private int[] getReaderIDList()

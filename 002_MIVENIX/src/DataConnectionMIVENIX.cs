@@ -830,11 +830,11 @@ namespace MIVENIX
 
         /// <summary>
         /// A null command returns 0 only after the connection has been opened. _lastSQL is set from
-        /// the command before the null check.
+        /// the command's text before the null check.
         /// </summary>
         public int Exec(FbCommand cmd)
         {
-            _lastSQL = cmd.ToString();
+            _lastSQL = cmd.CommandText;
             int res = 0;
 
             if (Connection.State == System.Data.ConnectionState.Closed)
@@ -876,8 +876,8 @@ namespace MIVENIX
         }
 
         /// <summary>
-        /// Any open transaction is committed first, and a failed commit is ignored, so nesting is
-        /// not supported: the outer work is committed at that point.
+        /// Any open transaction is committed first, so nesting is not supported: the outer work is
+        /// committed at that point. A failed commit releases that transaction and throws.
         /// </summary>
         public void StartTransaction()
         {
@@ -887,7 +887,11 @@ namespace MIVENIX
                 {
                     Transaction.Commit();
                 }
-                catch { }
+                finally
+                {
+                    Transaction.Dispose();
+                    Transaction = null;
+                }
             }
             if (Connection.State == System.Data.ConnectionState.Closed)
                 Connection.Open();

@@ -179,7 +179,7 @@ namespace MIVENIX
                 ReaderBase.displayPhotoGeneral = dataconnection.SelectInt("select DISPLAY_PHOTOS from TOUCHPANEL_PARAMS") == 1;
                 //global parameter
                 DataTable dt = dataconnection.Select("select * from LECTEUR where id=0");
-                if (dt != null || dt.Rows.Count != 0)
+                if (dt != null && dt.Rows.Count != 0)
                 {
                     DataRow row = dt.Rows[0];
                     try
@@ -355,18 +355,20 @@ namespace MIVENIX
             dataconnection.Connect();
             string selectCmd = "select photo, individu  from PHOTO where individu=" + indivID.ToString();
 
-            FirebirdSql.Data.FirebirdClient.FbCommand myCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(selectCmd, dataconnection.Connection);
-            FirebirdSql.Data.FirebirdClient.FbDataReader myReader = myCommand.ExecuteReader();
-            while (myReader.Read())
+            using (FirebirdSql.Data.FirebirdClient.FbCommand myCommand = new FirebirdSql.Data.FirebirdClient.FbCommand(selectCmd, dataconnection.Connection))
+            using (FirebirdSql.Data.FirebirdClient.FbDataReader myReader = myCommand.ExecuteReader())
             {
-                // Calling with a null buffer returns the BLOB length, which sizes the array before
-                // the real read.
-                long lbytestogettotal = myReader.GetBytes(0, 0, null, 0, int.MaxValue);
-                byte[] bytearray = new byte[lbytestogettotal];
-                myReader.GetBytes(0, 0, bytearray, 0, (int)lbytestogettotal);
-                return photoCheckSize(bytearray);
+                while (myReader.Read())
+                {
+                    // Calling with a null buffer returns the BLOB length, which sizes the array
+                    // before the real read.
+                    long lbytestogettotal = myReader.GetBytes(0, 0, null, 0, int.MaxValue);
+                    byte[] bytearray = new byte[lbytestogettotal];
+                    myReader.GetBytes(0, 0, bytearray, 0, (int)lbytestogettotal);
+                    return photoCheckSize(bytearray);
+                }
+                return null;
             }
-            return null;
         }
 
         /// <summary>

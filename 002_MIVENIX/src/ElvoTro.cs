@@ -46,10 +46,9 @@ namespace MIVENIX
 
         static decimal TruncCentime(decimal val)
         {
-            // Shifts by just under half a cent so that rounding acts like truncation. For example,
-            // 12.349 gives 1234.9 - 0.499 = 1234.401, which rounds to 1234, so the result is
-            // 12.34.
-            return Math.Round((val * 100) - (decimal)0.499) / 100;
+            // Truncates toward zero to the cent. For example, 12.349 gives 12.34 and -12.349
+            // gives -12.34.
+            return Math.Truncate(val * 100) / 100;
         }
 
         public decimal RoundCurrency(decimal val)

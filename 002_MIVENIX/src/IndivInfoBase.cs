@@ -369,8 +369,8 @@ namespace MIVENIX
             _regime = source._regime;
             _divisionDes = source._divisionDes;
             _photoDate = source._photoDate;            
-            // The complement round trip appends the source's read badges to this object's existing
-            // list.
+            // The read badges are replaced by the source's, through the complement round trip.
+            _badgeLuList.Clear();
             complement = source.complement;
             _message = source._message;
             _passageOK = source._passageOK;

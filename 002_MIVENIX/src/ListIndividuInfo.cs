@@ -165,6 +165,8 @@ namespace MIVENIX
 			{
 				if (v_indiv.Badge!="" && _Badges.ContainsKey(v_indiv.Badge))
 					return ;//ERREUR
+				if (v_indiv.ID!=0 && _individusID.ContainsKey(v_indiv.ID))
+					throw new Exception("identifiant déjà présent");
 				_individus.Add(v_indiv);
 			    try
                 {
@@ -178,8 +180,8 @@ namespace MIVENIX
 					    _Names.Add(v_indiv.NomPrenom + " " + v_indiv.Badge, v_indiv);
                 }
 
-				// An id of 0 is not indexed by id. A duplicate id throws and ends up in the outer
-				// catch, after the person was already added to the list.
+				// An id of 0 is not indexed by id. A duplicate id was refused above, before the
+				// person was added to the list.
 				if (v_indiv.ID!=0)
 					_individusID.Add(v_indiv.ID, v_indiv);
 				if (v_indiv.Badge!="")
@@ -203,15 +205,13 @@ namespace MIVENIX
 			}
 		}
 
-        /// <summary>
-        /// The read badge index is not cleared here.
-        /// </summary>
         public void clear()
         {
             _individus.Clear();
             _Names.Clear();
             _individusID.Clear();
             _Badges.Clear();
+            _badgesLu.Clear();
             _divisions.Clear();
         }
 
@@ -240,7 +240,7 @@ namespace MIVENIX
 
         /// <summary>
         /// Sends the header and then each individual. When waitACK is set, it blocks after each one
-        /// until the peer answers with the ACK byte.
+        /// until the peer answers with the ACK byte, at most timeoutACK_ms on a stream with timeouts.
         /// </summary>
         public void Serialize(Stream stream, bool waitACK, int timeoutACK_ms)
 		{
@@ -252,6 +252,11 @@ namespace MIVENIX
                 if (waitACK)
                 {
                     readerACK = new BinaryReader(stream);
+                    if (stream.CanTimeout)
+                    {
+                        old_timeout = stream.ReadTimeout;
+                        stream.ReadTimeout = timeoutACK_ms;
+                    }
                 }
 
                 writer.Write(_versionClass);
@@ -271,6 +276,8 @@ namespace MIVENIX
             }
             finally
             {
+                if (waitACK && stream.CanTimeout)
+                    stream.ReadTimeout = old_timeout;
             }        
 		}
 

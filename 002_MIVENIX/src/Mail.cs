@@ -25,7 +25,7 @@ namespace MIVENIX
         public bool authentification;
         public SSlType ssl;
         /// <summary>
-        /// Only SSL turns on EnableSsl in Send; TLS is treated like noSSL there.
+        /// SSL and TLS both turn on EnableSsl in Send.
         /// </summary>
         public enum SSlType
         {
@@ -98,7 +98,7 @@ namespace MIVENIX
             else
                 smtp.Credentials = CredentialCache.DefaultNetworkCredentials;
 
-            if (mail.ssl == Mail.SSlType.SSL)
+            if (mail.ssl == Mail.SSlType.SSL || mail.ssl == Mail.SSlType.TLS)
                 smtp.EnableSsl = true;
                
             // Send errors are only written to the console and never reach the caller.
@@ -110,6 +110,11 @@ namespace MIVENIX
             catch (Exception e)
             {
                 Console.WriteLine("Erreur send mail à {0} : {1}", mail.to, e.ToString());
+            }
+            finally
+            {
+                myMessage.Dispose();
+                smtp.Dispose();
             }
            
         }

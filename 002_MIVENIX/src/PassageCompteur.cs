@@ -355,9 +355,9 @@ namespace MIVENIX
 
         private DateTime currentDateRepasResa(DataConnectionMIVENIX connection)
         {
-            // Only DayOfYear is compared, with no year. Once the end hour has passed on or after
-            // the stored day, the next meal day is fetched again on every call that afternoon.
-            if (_currentDateRepasResa.DayOfYear <= DateTime.Now.DayOfYear && _endDejeunerTime < DateTime.Now.TimeOfDay)
+            // Once the end hour has passed on or after the stored day, the next meal day is
+            // fetched again on every call that afternoon.
+            if (_currentDateRepasResa.Date <= DateTime.Now.Date && _endDejeunerTime < DateTime.Now.TimeOfDay)
             {
                 //on doit recalculer le jour du repas
                 lock (lock_currentDateRepasResa)

@@ -19,8 +19,9 @@ namespace MIVENIX
                 try
                 {
                     //regarder dans la registry
-                    RegistryKey r = Registry.CurrentUser.OpenSubKey(@"Software\PelmenoCSv2", true);
-                    string s = (string)r.GetValue("InstallPath");
+                    string s;
+                    using (RegistryKey r = Registry.CurrentUser.OpenSubKey(@"Software\PelmenoCSv2", true))
+                        s = (string)r.GetValue("InstallPath");
                     file = s + @"\PelmenoCSv2.ini";
                     if (!File.Exists(file))
                         file = @"C:\PelmenoCSv2\PelmenoCSv2.ini";

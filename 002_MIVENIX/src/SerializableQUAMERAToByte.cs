@@ -13,7 +13,7 @@ namespace MIVENIX
 			MemoryStream ms = new MemoryStream();
 			// Writes the object's binary form into a growable memory stream.
 			val.Serialize(ms);
-			return ms.GetBuffer();
+			return ms.ToArray();
 		}
 
 		/// <summary>
