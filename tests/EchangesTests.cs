@@ -180,6 +180,7 @@ namespace Tests
             int avancement = 0;
             recue.Deserialize(recepteur.GetStream(), (nombre, index, message) => { avancement = index + 1; return true; }, true);
             envoi.Join();
+            Assert.Null(erreurEnvoi);
             envoi = new Thread(() => { try { Liste().Serialize(emetteur.GetStream(), true, 500); } catch (Exception ex) { erreurEnvoi = ex; } });
             envoi.Start();
             bool sansACKTermine = envoi.Join(5000);
@@ -187,7 +188,6 @@ namespace Tests
             recepteur.Close();
             Assert.True(sansACKTermine);
             Assert.NotNull(erreurEnvoi);
-            erreurEnvoi = null;
             Assert.Equal(3, recue.count);
             Assert.Equal(3, avancement);
             Assert.Equal(42, recue.lastListIndividuMAJ_Ticks);

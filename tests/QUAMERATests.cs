@@ -122,10 +122,11 @@ namespace Tests
             TimerDoActionOfDay vide = new TimerDoActionOfDay("25:00", 100, null);
             Assert.Equal("", vide.getActionTimesStr());
             DateTime minuteSuivante = DateTime.Now.AddMinutes(1);
-            string heures = DateTime.Now.AddMinutes(-1).ToString("HH:mm") + ";" + minuteSuivante.ToString("HH:mm");
+            string minutePassee = DateTime.Now.AddMinutes(-1).ToString("HH:mm");
+            string heures = minutePassee + ";" + minuteSuivante.ToString("HH:mm");
             int appels = 0;
             ManualResetEvent fait = new ManualResetEvent(false);
-            TimerDoActionOfDay minuterie = new TimerDoActionOfDay(DateTime.Now.AddMinutes(-1).ToString("HH:mm"), 100, (s, e) => { Interlocked.Increment(ref appels); fait.Set(); });
+            TimerDoActionOfDay minuterie = new TimerDoActionOfDay(minutePassee, 100, (s, e) => { Interlocked.Increment(ref appels); fait.Set(); });
             minuterie.setActionTimes(heures);
             Assert.Equal(heures.Replace(';', ','), minuterie.getActionTimesStr());
             Assert.True(fait.WaitOne(65000));

@@ -26,11 +26,9 @@ namespace QUAMERA
         public TimerDoActionOfDay(string actionTimesListStr, int delayCheck_ms, System.EventHandler onTime)
         {
             _delayCheck_ms = delayCheck_ms;
+            // setActionTimes also sets the done flags for today; an unparsable list gives zero
+            // times and the timer never starts.
             setActionTimes(actionTimesListStr);
-            // Must follow setActionTimes, which sets the array length; an unparsable list gives
-            // zero times and the timer never starts.
-            _dones = new bool[_actionTimes.Length];
-            setActionTimesOftoday();
             this.doAction += onTime;
             start();
         }
