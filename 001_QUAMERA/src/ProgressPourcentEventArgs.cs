@@ -43,6 +43,6 @@ namespace QUAMERA
         /// 100 * val is computed in int and can overflow for val above about 21 million.
         /// </summary>
         public static double getPourcentFromInt(int val, int max)
-        { return  (double)(100 * val) / (double)max; }
+        { return (double)(100 * val) / max; }
     }
 }

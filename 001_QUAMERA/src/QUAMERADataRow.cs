@@ -47,16 +47,16 @@ namespace QUAMERA
         { if (row.Table != null && row.Table.Columns.Contains(fieldname) && !row.IsNull(fieldname)) { return Convert.ToInt32(row[fieldname]); } else { return 0; } }
 
         public static Int64 getInt64(DataRow row, string fieldname)
-        { if (!row.IsNull(fieldname)) { return Convert.ToInt64(row[fieldname]); } else { return Convert.ToInt64(0); } }
+        { if (!row.IsNull(fieldname)) { return Convert.ToInt64(row[fieldname]); } else { return 0; } }
 
         public static decimal getDecimal(DataRow row, string fieldname)
-        { if (!row.IsNull(fieldname)) { return Convert.ToDecimal(row[fieldname]); } else { return Convert.ToDecimal(0); } }
+        { if (!row.IsNull(fieldname)) { return Convert.ToDecimal(row[fieldname]); } else { return 0; } }
 
         public static decimal getDecimal_ifNotNull(DataRow row, string fieldname, decimal valueIfNull)
         { if (row.IsNull(fieldname)) { return valueIfNull; } else { return getDecimal(row, fieldname); } }
 
         public static float getFloat(DataRow row, string fieldname)
-        { if (!row.IsNull(fieldname)) { return Convert.ToSingle(row[fieldname]); } else { return Convert.ToSingle(0); } }
+        { if (!row.IsNull(fieldname)) { return Convert.ToSingle(row[fieldname]); } else { return 0; } }
 
         /// <summary>
         /// A null field gives default(DateTime), the minimum date, not the current time.

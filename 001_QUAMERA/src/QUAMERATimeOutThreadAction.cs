@@ -23,7 +23,7 @@ namespace QUAMERA
             { return !timeOutReached && (erreur == null || erreur == ""); }
         }
         public delegate void EndedEventHandler(object sender, EndedEventArgs e);
-        event EndedEventHandler h;
+        event EndedEventHandler endedHandler;
 
         public int timeout_ms_ThreadStopProcess = 1000;
         protected int timeout_ms;
@@ -59,8 +59,8 @@ namespace QUAMERA
         /// </summary>
         public event EndedEventHandler ended
         {
-            add { h += value; }
-            remove { if (h != null) { h -= value; } }
+            add { endedHandler += value; }
+            remove { if (endedHandler != null) { endedHandler -= value; } }
         }
 
         /// <summary>
@@ -111,9 +111,9 @@ namespace QUAMERA
                 stopActionThread();
             }
 
-            if (h != null)
+            if (endedHandler != null)
             {
-                h.Invoke(this, new EndedEventArgs(this.timeOutReached, this.erreur));
+                endedHandler.Invoke(this, new EndedEventArgs(this.timeOutReached, this.erreur));
             }
 
         }

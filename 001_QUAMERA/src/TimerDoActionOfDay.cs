@@ -51,9 +51,7 @@ namespace QUAMERA
         {
             for (int ix=0; ix<_actionTimes.Length;ix++)
             {
-                DateTime dat;
-                dat = DateTime.Now.Date.AddHours(_actionTimes[ix].Hour).AddMinutes(_actionTimes[ix].Minute);
-                _actionTimes[ix] = dat;
+                _actionTimes[ix] = DateTime.Now.Date.AddHours(_actionTimes[ix].Hour).AddMinutes(_actionTimes[ix].Minute);
                 _dones[ix] = _actionTimes[ix]<DateTime.Now;
             }
 

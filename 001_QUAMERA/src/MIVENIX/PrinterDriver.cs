@@ -71,7 +71,7 @@ namespace MIVENIX
             { string[] names = { "VKP80", "TM-300 A/B", "CMB-231 V 1.05", "TM-T80", "TM-T85", "PP-3000 Series", "TG2460" };
                 // A numeric PrintDriver is read as an index into names, e.g. "3" becomes "TM-T80";
                 // text or an out-of-range index keeps the raw value.
-                Int32.Parse(name); name = names[Int32.Parse(name)];
+                name = names[Int32.Parse(name)];
             }
             catch { }
             line1 = iniFile.GetValue("Printer", "Line1");

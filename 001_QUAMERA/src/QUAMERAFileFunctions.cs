@@ -371,7 +371,7 @@ namespace QUAMERA
                 btab = new byte[lchar.Length];
                 for(int i=0;i<lchar.Length;i++)
                 {
-                    btab[i] = (byte)Byte.Parse(lchar[i]);
+                    btab[i] = Byte.Parse(lchar[i]);
                 }
             }
             else if (linetype == Type.hex)
@@ -381,15 +381,13 @@ namespace QUAMERA
                 for (int i = 0; i < lchar.Length; i++)
                 {
                     // The cast to byte keeps only the low 8 bits of the parsed value.
-                    byte myByte = (byte)( QUAMERAConvert.HexToDec(lchar[i]) );
-                    btab[i] = myByte;
+                    btab[i] = (byte)QUAMERAConvert.HexToDec(lchar[i]);
                 }
             }
             else if (linetype == Type.ascii)
             {
-                string str = line;
                 // ASCII encoding turns any character above 127 into a substitute byte.
-                btab = Encoding.ASCII.GetBytes(str);
+                btab = Encoding.ASCII.GetBytes(line);
             }
             return btab;
         }
@@ -404,7 +402,7 @@ namespace QUAMERA
             // A zero divisor returns 0 instead of infinity or NaN, so 0 cannot be told apart from
             // a true zero result.
             if (par != 0)
-                return (double)diviser / (double)par;
+                return (double)diviser / par;
             return 0;
         }
 
