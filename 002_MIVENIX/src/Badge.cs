@@ -104,8 +104,8 @@ namespace MIVENIX
                     }
 
                     GetBadgeTypeFonction();
-                    // A Fonction of 0 or NoBadge means the number fell outside every known range.
-                    if ((int)_Fonction == 0 || _Type == BadgeType.NoBadge)
+                    // An unknown Fonction or NoBadge means the number fell outside every known range.
+                    if (_Fonction == BadgeFonction.FB_Inconnue || _Type == BadgeType.NoBadge)
                         throw new AccesException(codeAcces.Badge_Invalide);
 
                     // Site 0 is allowed for technical badges even when autoriser_site_0 is off.
@@ -459,7 +459,7 @@ namespace MIVENIX
                 // Reads shorter than 5 characters, and any read that throws during slicing, are
                 // returned unchanged.
                 if (value.Length < 5)
-                    ret = ret = value;
+                    ret = value;
                 else if (badgeParams != null && badgeParams.prox_badge_5_chiffres)
                 {
                     // 5-digit mode keeps everything after the 4th character, left-padded to 12.
@@ -519,19 +519,19 @@ namespace MIVENIX
                     try
                     {
                         //22 CF D53C 23 00 A 08 39 71 06 01 01 00 00 00 00
-                        BadgeNumSite _badgeNumSite = badgeNumFromBadgeSytel_readOnProxSTID125Khz(_BadgeLu);
+                        BadgeNumSite badgeNumSite = badgeNumFromBadgeSytel_readOnProxSTID125Khz(_BadgeLu);
                         // A zero badge number is never treated as SYTEL, so the normal checks run
                         // instead.
-                        if (_badgeNumSite.badgeNum == 0) return false;
+                        if (badgeNumSite.badgeNum == 0) return false;
 
                         // on regarde si ce badge correspond à un range défini
-                        ModeleBadge modeBadge = badgeParams.getModeleBadgeFromRange(_badgeNumSite.badgeNum);
+                        ModeleBadge modeBadge = badgeParams.getModeleBadgeFromRange(badgeNumSite.badgeNum);
 
                         // il doit être défini comme Sytel ou renvoyer ModeleUnknown (dans ecs en général) si pas de range et badgeparam.modefbadge Sytel
                         if (modeBadge == ModeleBadge.ModeleSYTEL || ((modeBadge == ModeleBadge.ModeleUnknown) && badgeParams.modelebadge == ModeleBadge.ModeleSYTEL))
                         {
-                            _num = _badgeNumSite.badgeNum;
-                            _site = _badgeNumSite.codesite;
+                            _num = badgeNumSite.badgeNum;
+                            _site = badgeNumSite.codesite;
                             isBadgeSytel = true;
                         }
                     }
@@ -700,8 +700,7 @@ namespace MIVENIX
         public static string badgeOubliNumToBadgeLu(int num, int badgeIndiv)
         {
             //NE PAS CRYPTER LE BADGELU ICI
-            string badgeLu = "77" + QUAMERA.QUAMERAString.padLeftOrTrunc(num.ToString(), 5, '0') + QUAMERA.QUAMERAString.padLeftOrTrunc(badgeIndiv.ToString(), 5, '0');
-            return badgeLu;
+            return "77" + QUAMERA.QUAMERAString.padLeftOrTrunc(num.ToString(), 5, '0') + QUAMERA.QUAMERAString.padLeftOrTrunc(badgeIndiv.ToString(), 5, '0');
         }
 
         #endregion

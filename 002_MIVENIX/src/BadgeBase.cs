@@ -66,11 +66,11 @@ namespace MIVENIX
         public void Deserialize(Stream stream)
         {
             // The reader must consume fields in the exact order Serialize wrote them.
-            BinaryReader w = new BinaryReader(stream);
-            _num = w.ReadInt32();
-            _BadgeLu = w.ReadString();
-            _Type = (BadgeType)w.ReadInt32();
-            _Fonction = (BadgeFonction)w.ReadInt32();
+            BinaryReader reader = new BinaryReader(stream);
+            _num = reader.ReadInt32();
+            _BadgeLu = reader.ReadString();
+            _Type = (BadgeType)reader.ReadInt32();
+            _Fonction = (BadgeFonction)reader.ReadInt32();
         }
         #endregion
 

@@ -20,8 +20,7 @@ namespace MIVENIX
                     return 0;
 
                 // The two bytes after the prefix, e.g. "02 00 00 05 12 34" gives 0x1234.
-                string temp = badgelu.Substring(12, 5).Replace(" ", "");
-                return QUAMERA.QUAMERAConvert.HexToDec(temp);
+                return QUAMERA.QUAMERAConvert.HexToDec(badgelu.Substring(12, 5).Replace(" ", ""));
             }
             catch { return 0; }
         }

@@ -210,13 +210,13 @@ namespace MIVENIX
         /// </summary>
         public bool checkBadgeValidOnTouchPanel
         {
-            // Checks only apply for the unknown model (or value 0), the QUAMERA10 and QUAMERA12 barcode
+            // Checks only apply for the unknown model, the QUAMERA, QUAMERA10 and QUAMERA12 barcode
             // models, and the QUAMERA proximity model, unless the override flag is set.
             get
             {
                 if (_noCheckBadgeValidOnTouchPanel)
                     return false;
-                if (modelebadge == ModeleBadge.ModeleUnknown || (int)modelebadge == 0
+                if (modelebadge == ModeleBadge.ModeleUnknown || modelebadge == ModeleBadge.ModeleCodeBarreQUAMERA
                     || modelebadge == ModeleBadge.ModeleCodeBarreQUAMERA10 || modelebadge == ModeleBadge.ModeleCodeBarreQUAMERA12
                     || modelebadge == ModeleBadge.ModeleProxQUAMERA)
                     return true;

@@ -110,8 +110,7 @@ namespace MIVENIX
                 }
                 else
                 {
-                    string s = "";
-                    s =   " BADGE_NUM = " + QUAMERAFirebird.quotedStr(v_badgeLu);
+                    string s = " BADGE_NUM = " + QUAMERAFirebird.quotedStr(v_badgeLu);
                     // Stripped forms shorter than 6 characters are not searched, which keeps short
                     // numbers from matching unrelated badges.
                     if (badgeSans0.Length >= 6)
@@ -229,7 +228,7 @@ namespace MIVENIX
                 string c = CryptageTableBadge.crypt(badgeIndividu.ToString());
                 // In crypted mode the number is matched on its crypted form and the stored LU_CRP
                 // is decrypted before it is returned.
-                string lu_crypte = dataconnection.SelectString("select LU_CRP from BADGE where NUM_CRP = " + QUAMERAFirebird.ToSQLString(c.ToString()));
+                string lu_crypte = dataconnection.SelectString("select LU_CRP from BADGE where NUM_CRP = " + QUAMERAFirebird.ToSQLString(c));
                 return CryptageTableBadge.decrypt(lu_crypte);                
             }
         }

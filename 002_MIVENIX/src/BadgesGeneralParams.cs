@@ -25,19 +25,19 @@ namespace MIVENIX
 		/// </summary>
 		public void Deserialize(System.IO.Stream stream)
 		{
-			BinaryReader sw= new BinaryReader(stream);
-			_versionSerialisation = sw.ReadInt32();
+			BinaryReader reader = new BinaryReader(stream);
+			_versionSerialisation = reader.ReadInt32();
 
 			if (_versionSerialisation > 0)
 			{
-				int lsites =  sw.ReadInt32();
+				int lsites = reader.ReadInt32();
 				// A negative count is rejected before the loop, since it would otherwise read
 				// nothing and hide corrupt data.
 				if (lsites < 0) throw new InvalidDataException("Nombre de sites invalide : " + lsites.ToString());
 				List<int> lues = new List<int>();
 				for(int i=0;i<lsites;i++)
 				{
-					lues.Add(sw.ReadInt32());
+					lues.Add(reader.ReadInt32());
 				}
 				sites = lues.ToArray();
 			}

@@ -92,7 +92,6 @@ namespace MIVENIX
 			if (cp.keyExists("montantPassage")) montantPassage = QUAMERA.QUAMERAConvert.stringToDecimal(cp.getValue("montantPassage"));
 			if (cp.keyExists("montantRepas")) montantRepas = QUAMERA.QUAMERAConvert.stringToDecimal(cp.getValue("montantRepas"));
 			if (cp.keyExists("codeBarre")) _codeBarre = cp.getValue("codeBarre");
-			if (cp.keyExists("codeBarre")) _codeBarre = cp.getValue("codeBarre");
 			if (cp.keyExists("boissonAdd")) _boissonAdd = (cp.getValue("boissonAdd") == "1");
 		}
 		private string getComplement()
@@ -189,42 +188,42 @@ namespace MIVENIX
 		public void Deserialize(Stream stream)
 		{
 			int oui = 0;
-			BinaryReader sw = new BinaryReader(stream);
-			_versionSerialisation = sw.ReadInt32();
+			BinaryReader reader = new BinaryReader(stream);
+			_versionSerialisation = reader.ReadInt32();
 			
-			_codeRetour = (codeAcces)sw.ReadInt32();
-			_displaySolde = sw.ReadBoolean();
-			_soldeService = (decimal) sw.ReadDouble();
-			_creditRepas = sw.ReadInt32();
-			_finDroits = new DateTime(sw.ReadInt64());
-			_forceAccessAllowed = sw.ReadBoolean();
-			_message = sw.ReadString();
-			_countPassageOnReader = sw.ReadInt32();
-			_countPassageOnService = sw.ReadInt32();
+			_codeRetour = (codeAcces)reader.ReadInt32();
+			_displaySolde = reader.ReadBoolean();
+			_soldeService = (decimal) reader.ReadDouble();
+			_creditRepas = reader.ReadInt32();
+			_finDroits = new DateTime(reader.ReadInt64());
+			_forceAccessAllowed = reader.ReadBoolean();
+			_message = reader.ReadString();
+			_countPassageOnReader = reader.ReadInt32();
+			_countPassageOnService = reader.ReadInt32();
 			// Goes through the complement setter, so amounts, bar code and drink flag are filled
 			// from the string.
-			complement= sw.ReadString();
+			complement= reader.ReadString();
 			
 			// Any value other than 1 means the object is absent and nothing more is read for it.
-			oui = sw.ReadInt32();
+			oui = reader.ReadInt32();
 			if (oui == 1)
 			{
 				_individu = new IndivInfoBase();
 				_individu.Deserialize(stream);
 			}
 
-			oui = sw.ReadInt32();
+			oui = reader.ReadInt32();
 			if (oui == 1)
 			{
 				_badge = new BadgeBase();
 				_badge.Deserialize(stream);
 			}
 
-			if (_versionSerialisation > 1) essaiNouveauChamp = sw.ReadString();
-			if (_versionSerialisation > 2) _service = (Service) sw.ReadInt32();
-			if (_versionSerialisation > 3) _alarmCreditRepas = sw.ReadBoolean();
-			if (_versionSerialisation > 4) _dateRepasResa = new DateTime(sw.ReadInt64());
-			if (_versionSerialisation > 5) _dateheureServeur = new DateTime(sw.ReadInt64());
+			if (_versionSerialisation > 1) essaiNouveauChamp = reader.ReadString();
+			if (_versionSerialisation > 2) _service = (Service) reader.ReadInt32();
+			if (_versionSerialisation > 3) _alarmCreditRepas = reader.ReadBoolean();
+			if (_versionSerialisation > 4) _dateRepasResa = new DateTime(reader.ReadInt64());
+			if (_versionSerialisation > 5) _dateheureServeur = new DateTime(reader.ReadInt64());
 		}
 		public bool finDroitsExists()
 		{

@@ -82,11 +82,9 @@ namespace MIVENIX
                 }
                 if (strPortTest != "")
                 {
-                    int portTest;
                     try
                     {
-                        portTest = int.Parse(strPortTest);
-                        portNumber = portTest;
+                        portNumber = int.Parse(strPortTest);
                     }
                     catch { };
                 }
@@ -405,7 +403,7 @@ namespace MIVENIX
                     sect = "general";
                 if (fichier.SectionExists(sect))
                 {
-                    baseParams.dbConnect = fichier.GetValue(sect, "DBConnect",(Object)"");
+                    baseParams.dbConnect = fichier.GetValue(sect, "DBConnect", "");
                     try
                     {
                         baseParams.portNumber = int.Parse(fichier.GetValue(sect, "DBPort", "3050"));
@@ -424,7 +422,7 @@ namespace MIVENIX
                     }
                     // Password is assigned after newpass, but the pass getter checks newpass
                     // first, so the stored Password only counts when newpass is off.
-                    baseParams.newpass = fichier.GetValue(sect, "newpass", (Object)0) == "1";
+                    baseParams.newpass = fichier.GetValue(sect, "newpass", 0) == "1";
                     baseParams.pass = fichier.GetValue(sect, "Password", "client");
 
                     // "User_name" takes precedence over "UserName".
@@ -476,12 +474,11 @@ namespace MIVENIX
 
             // Dialect 3 is the Firebird SQL dialect used for every connection built here.
             csb.Dialect = 3;
-            string connString = csb.ToString();
 
             if (Connection == null)
                 CreateConnexionObject();
 
-            Connection.ConnectionString = connString;
+            Connection.ConnectionString = csb.ToString();
         }
 
         /// <summary>
@@ -1008,15 +1005,14 @@ namespace MIVENIX
         /// <summary>
         /// fonction de creation de la dataconnection photos
         /// </summary>
-        /// <param name="_mainBaseParams"></param>
+        /// <param name="mainBaseParams"></param>
         /// <returns></returns>
-        public static DataConnectionMIVENIX GetDataConnectionPhoto(DatabaseConnectionParams _mainBaseParams)
+        public static DataConnectionMIVENIX GetDataConnectionPhoto(DatabaseConnectionParams mainBaseParams)
         {
             // Uses the default user, password and port, and the same folder as the main database.
             DatabaseConnectionParams connectionDataConnectionPhoto = new DatabaseConnectionParams();
-            connectionDataConnectionPhoto.dbConnect = QUAMERAFileNameFunctions.ReplaceFileName(_mainBaseParams.dbConnect, "photos.gdb");
-            DataConnectionMIVENIX res = new DataConnectionMIVENIX(connectionDataConnectionPhoto);
-            return res;
+            connectionDataConnectionPhoto.dbConnect = QUAMERAFileNameFunctions.ReplaceFileName(mainBaseParams.dbConnect, "photos.gdb");
+            return new DataConnectionMIVENIX(connectionDataConnectionPhoto);
         }
 
 

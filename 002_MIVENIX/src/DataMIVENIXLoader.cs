@@ -9,7 +9,6 @@ using FirebirdSql.Data.FirebirdClient;
 
 using System.Windows.Forms;
 using QUAMERA;
-using QUAMERAFirebird = QUAMERA.QUAMERAFirebird;
 
 using static QUAMERA.QUAMERAConvert;
 using static QUAMERA.QUAMERADataRow;
@@ -22,11 +21,11 @@ namespace MIVENIX
 	public  class DataMIVENIXLoader
 	{
         /// <summary>
-        /// Tri-state cache for whether REPAS has NO_COMPTE_PASSAGE: -1 means not checked yet, then
-        /// 1 or 0. It is static, so the first connection that checks decides the answer for the
+        /// Tri-state cache for whether REPAS has NO_COMPTE_PASSAGE: notDefined until checked, then
+        /// true or false. It is static, so the first connection that checks decides the answer for the
         /// whole process.
         /// </summary>
-        static QUAMERABool _repasDoCOMPTEPASSAGEExists = (QUAMERABool)(-1);
+        static QUAMERABool _repasDoCOMPTEPASSAGEExists = QUAMERABool.notDefined;
 
 
         /// <summary>
@@ -221,16 +220,17 @@ namespace MIVENIX
                     reader.AntiPassBack_sec = getInt_CheckExists(row, "ANTI_PASS_BACK_SEC");
                     reader.consultation = getInt_CheckExists(row, "consultation") == 1;
                     reader.boissonAdd= getInt_CheckExists(row, "boissonAdd") == 1;
-                    // entree is tri-state: 1 or 0 from the column, and -1 when the column is null.
+                    // entree is tri-state: true or false from the column, and notDefined when the column
+                    // is null.
                     if (row["entree"] != System.DBNull.Value)
                     {
                         if ((int)row["entree"] == 1)
-                            reader.entree = (QUAMERABool)1;
+                            reader.entree = QUAMERABool.booltrue;
                         else
-                            reader.entree = (QUAMERABool)0;
+                            reader.entree = QUAMERABool.boolfalse;
                     }
                     else
-                        reader.entree = (QUAMERABool)(-1);
+                        reader.entree = QUAMERABool.notDefined;
                     // One failure here skips the remaining assignments. For example, if
                     // service_hors_resa is missing, no display flag is set from this row.
                     try
@@ -526,14 +526,14 @@ namespace MIVENIX
 
         static bool comptePassageOfRepasExists(DataConnectionMIVENIX dataconnection)
         {
-            if ((int)_repasDoCOMPTEPASSAGEExists == -1)
+            if (_repasDoCOMPTEPASSAGEExists == QUAMERABool.notDefined)
             {
                 if (dataconnection.SelectInt(QUAMERAFirebird.fieldExistsInTable_sql("REPAS", "NO_COMPTE_PASSAGE")) > 0)
-                    _repasDoCOMPTEPASSAGEExists = (QUAMERABool)1;
+                    _repasDoCOMPTEPASSAGEExists = QUAMERABool.booltrue;
                 else
-                    _repasDoCOMPTEPASSAGEExists = (QUAMERABool)0;
+                    _repasDoCOMPTEPASSAGEExists = QUAMERABool.boolfalse;
             }
-            return _repasDoCOMPTEPASSAGEExists == (QUAMERABool)1 ;
+            return _repasDoCOMPTEPASSAGEExists == QUAMERABool.booltrue;
         }
 
         static string addSQLDoComptePassageOnrepas(DataConnectionMIVENIX dataconnection)

@@ -47,7 +47,7 @@ namespace MIVENIX
             w.Write((double)montant);
             w.Write((int)mode);
             w.Write((int)service);
-            w.Write((int)sous_service);
+            w.Write(sous_service);
             w.Flush();
         }
 

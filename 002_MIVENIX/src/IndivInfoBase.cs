@@ -267,11 +267,9 @@ namespace MIVENIX
         /// </summary>
         public string toText()
         {
-            string s=_ID.ToString() + ";" + _Badge.ToString() + ";" + _NomPrenom.ToString() + ";" + _division.ToString() + ";"
+            return _ID.ToString() + ";" + _Badge.ToString() + ";" + _NomPrenom.ToString() + ";" + _division.ToString() + ";"
                 + _divisionDes.ToString() + ";" + _regime.ToString() + ";" + QUAMERAConvert.boolToInt(_IsEleve).ToString() + ";"
                 + QUAMERAConvert.boolToInt(this._isForfait).ToString() + ";" + this._message;
-            
-            return s;
         }
         #endregion
 
@@ -304,7 +302,7 @@ namespace MIVENIX
             writer.Write(_isForfait);
             // This goes through the property, so it writes the encoded read badge list.
             writer.Write(complement); 
-            string s = _message;
+            string s;
             // The message is cut to its first 200 characters to keep the record small.
             if (_message.Length > 200) 
                 s=_message.Substring(0,200);

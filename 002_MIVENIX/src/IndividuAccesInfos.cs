@@ -76,8 +76,8 @@ namespace MIVENIX
 
             public void Deserialize(Stream stream)
             {
-                 BinaryReader sw = new BinaryReader(stream);          
-                 string compstr = sw.ReadString();
+                 BinaryReader reader = new BinaryReader(stream);
+                 string compstr = reader.ReadString();
                  QUAMERA.Complement c = new QUAMERA.Complement(compstr);
                  if (c.keyExists("id")) _id =  int.Parse(c.getValue("id"));
                  if (c.keyExists("service")) _service = (Service)int.Parse(c.getValue("service"));
@@ -282,7 +282,7 @@ namespace MIVENIX
                 else if (sjour == "dim")
                     dimanche = acshoraires;
                 else if (sjour == "ferie")
-                    acshoraires = ferie = acshoraires;
+                    ferie = acshoraires;
 
                 for (int i = 1; i < joursAH.Length; i++)
                 {
@@ -448,8 +448,8 @@ namespace MIVENIX
                 // A 2-second read timeout is set when the stream supports it; any failure,
                 // including bad parsing, is reported as a timeout.
                 if (stream.CanTimeout) stream.ReadTimeout = 2000;
-                BinaryReader sw = new BinaryReader(stream);
-                string compstr = sw.ReadString();
+                BinaryReader reader = new BinaryReader(stream);
+                string compstr = reader.ReadString();
                 QUAMERA.Complement c = new QUAMERA.Complement(compstr);
                 if (c.keyExists("result")) result = (ResaDeletedInfos.Result)int.Parse(c.getValue("result"));
                 if (c.keyExists("codeRetour")) codeRetour = (codeAcces)int.Parse(c.getValue("codeRetour"));

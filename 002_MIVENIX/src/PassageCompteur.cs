@@ -346,10 +346,10 @@ namespace MIVENIX
         /// </summary>
         private void loadfrombase(DataConnectionMIVENIX connection)
         {
-            DataTable counts = connection.Select("select HEURE_DEBUT, HEURE_FIN from REPAS where id = " + idRepas.ToString());
-            DateTime dt = (DateTime)counts.Rows[0][0];
+            DataTable heures = connection.Select("select HEURE_DEBUT, HEURE_FIN from REPAS where id = " + idRepas.ToString());
+            DateTime dt = (DateTime)heures.Rows[0][0];
             _startDejeunerTime = new TimeSpan(dt.Hour, dt.Minute, 0);
-            dt = (DateTime)counts.Rows[0][1];
+            dt = (DateTime)heures.Rows[0][1];
             _endDejeunerTime = new TimeSpan(dt.Hour, dt.Minute, 0);
         }
 
