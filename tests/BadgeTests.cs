@@ -7,7 +7,7 @@ using static Tests.Base;
 namespace Tests
 {
     /// <summary>
-    /// L1 : les règles de Badge et BadgeBase hors de la fenêtre.
+    /// Les règles de Badge et BadgeBase hors de la fenêtre.
     /// </summary>
     public class BadgeTests
     {
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L1_Valeurs_des_badges()
+        public void Valeurs_des_badges()
         {
             Attendu(new Badge(Lu("00001", "012345")), 12345, 1, BadgeType.BadgeClient, BadgeFonction.FB_PassageClient);
             Attendu(new Badge(Lu("00002", "950123")), 50123, 2, BadgeType.BadgeJetable, BadgeFonction.FB_PassageClient);

@@ -13,7 +13,7 @@ using static Tests.Base;
 namespace Tests
 {
     /// <summary>
-    /// L2 connexion, L3 lectures du contrôle d'accès, L4 comptages des passages, sur la base de test.
+    /// Connexion, lectures du contrôle d'accès et comptages des passages, sur la base de test.
     /// </summary>
     public class BaseDonneesTests
     {
@@ -29,7 +29,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L2_Connexion_du_fichier_ini_et_requetes()
+        public void Connexion_du_fichier_ini_et_requetes()
         {
             DataConnectionMIVENIX c = new DataConnectionMIVENIX();
             Assert.Equal("localhost:/var/lib/firebird/3.0/data/tests/data.gdb", c.GetDBConnect());
@@ -101,7 +101,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L3_Lecteur_connexion_acces_hebdo_modeles_et_photos()
+        public void Lecteur_connexion_acces_hebdo_modeles_et_photos()
         {
             DataConnectionMIVENIX c = new DataConnectionMIVENIX();
             Exec("update TOUCHPANEL_PARAMS set DISPLAY_PHOTOS = 1", "update LECTEUR set DISPLAY_SOLDE = 1, DISPLAY_SOLDE_STUDENT = 0 where ID = 0",

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L5 accès hebdomadaires, L6 échanges entre lecteurs et serveur par de vrais flux.
+    /// Accès hebdomadaires et échanges entre lecteurs et serveur par de vrais flux.
     /// </summary>
     public class EchangesTests
     {
@@ -31,7 +31,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L5_Acces_hebdomadaires()
+        public void Acces_hebdomadaires()
         {
             AccesHebdo acces = new AccesHebdo("lun,08:00-10:00,14:00-16:30/dim,09:00-09:30/ferie,10:00-11:00/xyz,01:00-02:00");
             Assert.Equal("lun,08:00-10:00,14:00-16:30/dim,09:00-09:30/ferie,10:00-11:00/", acces.ToString());
@@ -54,7 +54,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L6_Enregistrements_aller_retour_et_affichage()
+        public void Enregistrements_aller_retour_et_affichage()
         {
             SendCheckAccesInfo demande = new SendCheckAccesInfo("000010123457", 4) { isManuel = true, NPhotos = 2, ticketBadge = true, prestation = 8, badgeOubliPass = "77" };
             SendCheckAccesInfo demandeRecue = AllerRetour(demande, new SendCheckAccesInfo());

@@ -11,7 +11,7 @@ using static Tests.Base;
 namespace Tests
 {
     /// <summary>
-    /// Les travaux P1 à P13 de TestBadge, par les contrôles de la vraie fenêtre sur la base de test.
+    /// Les travaux de TestBadge, par les contrôles de la vraie fenêtre sur la base de test.
     /// </summary>
     public class FormTestBadgeTests
     {
@@ -47,7 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P1_Demarrage_charge_modeles_et_parametres()
+        public void Demarrage_charge_modeles_et_parametres()
         {
             Exec("update PARAM_BADGES set MODELE_BADGE = 6, CONTROLER_MODULO = 1");
             AvecFenetre(f =>
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P2_Fermeture_garde_la_liste_pour_le_demarrage_suivant()
+        public void Fermeture_garde_la_liste_pour_le_demarrage_suivant()
         {
             AvecFenetre(f =>
             {
@@ -81,7 +81,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P3_Numero_du_badge_selon_le_modele_du_combo()
+        public void Numero_du_badge_selon_le_modele_du_combo()
         {
             AvecFenetre(f =>
             {
@@ -92,7 +92,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P4_Decrypter_remplace_le_champ()
+        public void Decrypter_remplace_le_champ()
         {
             AvecFenetre(f =>
             {
@@ -103,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P5_Ajouter_modulo()
+        public void Ajouter_modulo()
         {
             AvecFenetre(f =>
             {
@@ -114,7 +114,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P6_Checkbadge_selon_les_regles_chargees()
+        public void Checkbadge_selon_les_regles_chargees()
         {
             Exec("update PARAM_BADGES set CONTROLER_MODULO = 1");
             AvecFenetre(f =>
@@ -126,7 +126,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P7_Checkbadge_selon_le_modele_charge()
+        public void Checkbadge_selon_le_modele_charge()
         {
             Exec("update PARAM_BADGES set MODELE_BADGE = 6");
             AvecFenetre(f =>
@@ -137,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P8_BadgeControl_cherche_dans_la_table_BADGE()
+        public void BadgeControl_cherche_dans_la_table_BADGE()
         {
             Exec("update PARAM_BADGES set MODELE_BADGE = 6",
                 "insert into BADGE (BADGE_NUM, BADGE, FONCTION_BADGES_TECH, TYPE_BADGE, INACTIF) values ('123456789', 4321, 3, 2, 0)",
@@ -151,7 +151,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P9_Recharger_les_parametres_depuis_la_base()
+        public void Recharger_les_parametres_depuis_la_base()
         {
             AvecFenetre(f =>
             {
@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P10_Modifier_les_parametres_change_les_regles_aussitot()
+        public void Modifier_les_parametres_change_les_regles_aussitot()
         {
             AvecFenetre(f =>
             {
@@ -183,7 +183,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P11_Mettre_a_jour_la_base()
+        public void Mettre_a_jour_la_base()
         {
             AvecFenetre(f =>
             {
@@ -206,7 +206,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P12_Liste_des_badges()
+        public void Liste_des_badges()
         {
             AvecFenetre(f =>
             {
@@ -232,7 +232,7 @@ namespace Tests
         }
 
         [Fact]
-        public void P13_Test_montre_la_lecture_hexadecimale()
+        public void Test_montre_la_lecture_hexadecimale()
         {
             AvecFenetre(f =>
             {

@@ -11,7 +11,7 @@ using static Tests.Base;
 namespace Tests
 {
     /// <summary>
-    /// L7 : SendMailMIVENIX lit PARAM_MAIL et envoie au serveur SMTP que joue le test sur la boucle locale.
+    /// SendMailMIVENIX lit PARAM_MAIL et envoie au serveur SMTP que joue le test sur la boucle locale.
     /// </summary>
     public class MailTests
     {
@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L7_Envoi_du_mail_en_attendant_et_en_arriere_plan()
+        public void Envoi_du_mail_en_attendant_et_en_arriere_plan()
         {
             TcpListener serveur = Serveur();
             try

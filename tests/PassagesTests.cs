@@ -8,7 +8,7 @@ using static Tests.Base;
 namespace Tests
 {
     /// <summary>
-    /// L4 : comptages des passages, repas courant, compteurs en cache et réservations du déjeuner.
+    /// Comptages des passages, repas courant, compteurs en cache et réservations du déjeuner.
     /// </summary>
     public class PassagesTests
     {
@@ -37,7 +37,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L4_Comptages_des_passages()
+        public void Comptages_des_passages()
         {
             Repas(1, "00:00:00", "23:59:59");
             Passage(1, Service.C_Restauration, 1, 3, "PRESTATION = 8");

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// L8 masques de ticket, L9 fichiers, L10 texte de carte, L11 actions minutées, L12 aides.
+    /// Masques de ticket, fichiers, texte de carte, actions minutées et aides.
     /// </summary>
     public class QUAMERATests
     {
@@ -25,7 +25,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L8_Masques_de_ticket_depuis_printer_ini()
+        public void Masques_de_ticket_depuis_printer_ini()
         {
             File.WriteAllText(printerIni, "[Printer]\r\nBaud=19200\r\nPrintDriver=3\r\nLine1=Cantine\r\nLine2=Merci\r\nPrintMask=2\r\n" +
                 "[MASK02]\r\nL0={Init}(C){DH}<L1>[2]\r\nL2={DWH}<L2>{TC}\r\nR0={None}Recu[1]{PC}\r\n");
@@ -51,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L9_Fichiers()
+        public void Fichiers()
         {
             string source = Dossier(), cible = Dossier();
             Directory.CreateDirectory(Path.Combine(source, "a", "b"));
@@ -103,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L10_Texte_de_carte()
+        public void Texte_de_carte()
         {
             Assert.Equal("ABC", QUAMERAConvertcarToString.convert(QUAMERAConvertcarToString.Type.ascii, "41 42 43"));
             Assert.Equal("65 66 67", QUAMERAConvertcarToString.convert(QUAMERAConvertcarToString.Type.deci, "ABC"));
@@ -117,7 +117,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L11_Action_aux_heures_du_jour()
+        public void Action_aux_heures_du_jour()
         {
             TimerDoActionOfDay vide = new TimerDoActionOfDay("25:00", 100, null);
             Assert.Equal("", vide.getActionTimesStr());
@@ -152,7 +152,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L11_Action_arretee_a_son_delai()
+        public void Action_arretee_a_son_delai()
         {
             QUAMERATimeOutThreadActionExample exemple = new QUAMERATimeOutThreadActionExample { data = "initialisation" };
             QUAMERATimeOutThreadAction.EndedEventArgs fin = Executer(exemple, 1500);
@@ -165,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void L12_Aides()
+        public void Aides()
         {
             Complement complement = new Complement("b=2;a=1;sans;a=3;c=x=y");
             Assert.Equal("a=1;b=2;c=x", complement.ToString());
