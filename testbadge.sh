@@ -2,6 +2,6 @@
 # Démarre TestBadge : construit, crée sa base Firebird si elle manque, puis le lance avec mono.
 set -e
 cd "$(dirname "$0")"
-dotnet build 004_TestBadge/TestBadge.csproj -nologo -v q
+dotnet build TestBadge/TestBadge.csproj -nologo -v q
 bash database/creer_base.sh /var/lib/firebird/3.0/data/testbadge.fdb
-exec mono 004_TestBadge/bin/Debug/net48/TestBadge.exe
+exec mono TestBadge/bin/Debug/net48/TestBadge.exe
