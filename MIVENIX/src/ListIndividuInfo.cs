@@ -20,7 +20,7 @@ namespace MIVENIX
 		private SortedList _individusID=new SortedList();
         //Les individus sont indexés en tri par Badge
         private SortedList _Badges=new SortedList();
-        //Les individus sont indexés en tri par Badge
+        //Les individus sont indexés en tri par badge lu
         private SortedList _badgesLu = new SortedList();
 
         private SortedList _divisions = new SortedList();
